@@ -1,0 +1,10 @@
+namespace rabcrClient;
+
+enum HairColor
+    {
+    White,
+    Blond,
+    Red,
+    Brown,
+    Black
+    }

@@ -1,0 +1,4 @@
+static class Version
+    {
+    public const string This = "Pi";
+    }
