@@ -1,0 +1,6 @@
+namespace rabcrClient;
+
+static class Global
+    {
+    public const string GameName = "Game";
+    }
