@@ -229,6 +229,7 @@ class GeDo : IDisposable
                 {
                     Text = _str.Substring(0, _str.Length),
                     Line = line,
+                    LineD = line * LineHeight,
                     X = TextW
                 };
                 _str = "";
@@ -290,7 +291,7 @@ class GeDo : IDisposable
                     else if (i == array.Length - 1)
                     {
                         gedoLine.Add(new GeDoString() { type = GeDoType, Text = array[i], LineD = line * LineHeight, Line = line, X = 0 });
-                        TextW = g.MeasureString(text + " ", Constants.font14).Width - spaceW;
+                        TextW = g.MeasureString(array[i] + " ", Constants.font14).Width - spaceW;
                     }
                     else
                     {
@@ -343,9 +344,8 @@ class GeDo : IDisposable
             {
                 // Only ss[0] and ss[1] are used, so any text after a second '|' is ignored.
                 string[] ss = text.Split(new char[] { '|' });
-                // The advance is measured on the whole "target|label" string, not on the label
-                // alone. That width is also stored in on.
-                float TextW2 = g.MeasureString(text, Constants.font14).Width;
+                // The advance is measured on the label alone. That width is also stored in on.
+                float TextW2 = g.MeasureString(ss[1] + " ", Constants.font14).Width - spaceW;
                 gedoLine.Add(
                     new GeDoString(              )
                     {
@@ -519,7 +519,7 @@ class GeDo : IDisposable
                     break;
                 case GeDoString.Type.Link:
                     // A link is hovered while the mouse lies within 29 px below the line's top.
-                    if ((mouseX > posX + posX + val.X && mouseY > posY + val.LineD && mouseX < posX + posX + val.X + (int)gg.MeasureString(val.Text, Constants.font14).Width && mouseY < posY + val.LineD + 29))
+                    if ((mouseX > posX + val.X && mouseY > posY + val.LineD && mouseX < posX + val.X + (int)gg.MeasureString(val.Text, Constants.font14).Width && mouseY < posY + val.LineD + 29))
                     {
                         if (Click)
                         {
