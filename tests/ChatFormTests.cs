@@ -51,9 +51,7 @@ public class ChatFormTests
 
             Raise(form, "OnMouseMove", new MouseEventArgs(MouseButtons.None, 0, 20, top + 10, 0));
             Raise(form, "OnMouseDown", new MouseEventArgs(MouseButtons.Left, 1, 20, top + 10, 0));
-            ChatDrawn(form, top);
             Raise(form, "OnMouseUp", new MouseEventArgs(MouseButtons.Left, 1, 20, top + 10, 0));
-            ChatDrawn(form, top);
             Assert.False(ChatDrawn(form, top));
         }
     }
