@@ -4,16 +4,16 @@ using Xunit;
 public class GeDoTests
 {
     /// <summary>
-    /// Draws the text with GeDo at (posX, 0) on white, as the window does.
+    /// Draws the text with GeDo at (0, 0) on white, as the window does.
     /// </summary>
-    static Bitmap Draw(GeDo gedo, string text, int posX = 0)
+    static Bitmap Draw(GeDo gedo, string text)
     {
         var bitmap = new Bitmap(300, 60);
         using (var g = Graphics.FromImage(bitmap))
         {
             g.Clear(Color.White);
             gedo.BuildString(text);
-            gedo.DrawGedo(g, posX, 0);
+            gedo.DrawGedo(g, 0, 0);
         }
         return bitmap;
     }
