@@ -167,7 +167,7 @@ class GeDo : IDisposable
         {
             // Multi-line rule: the first piece continues the current line at TextW, middle pieces
             // start lines at x 0, and the last piece opens a new line whose width becomes TextW.
-            if (_str.Contains(Environment.NewLine))
+            if (_str.Contains('\n'))
             {
                 _str = _str.Replace(Environment.NewLine, "\n");
                 string[] array = _str.Split(new char[] { '\n' });
@@ -276,7 +276,7 @@ class GeDo : IDisposable
                 text = _str.Substring(0, _str.Length);
                 _str = "";
             }
-            if (text.Contains( Environment.NewLine  ))
+            if (text.Contains('\n'))
             {
                 string[] array = text.Split(new char[] { '\n' });
                 for (int i = 0; i < array.Length; i++)
@@ -313,7 +313,7 @@ class GeDo : IDisposable
                     });
                 // A DownIndex piece is drawn at 11 pt, so its advance is measured at 11 pt and not
                 // at the base font size.
-                if (GeDoType == GeDoString.Type.DownIndex) TextW += g.MeasureString(text + " ", new Font(Constants.font14.FontFamily, 11f)).Width - g.MeasureString(" ", new Font(Constants.font14.FontFamily, 11f)).Width;
+                if (GeDoType == GeDoString.Type.DownIndex) using (var font11 = new Font(Constants.font14.FontFamily, 11f)) TextW += g.MeasureString(text + " ", font11).Width - g.MeasureString(" ", font11).Width;
                 else TextW += g.MeasureString(text + " ", Constants.font14).Width - spaceW;
             }
             return true;
@@ -500,7 +500,7 @@ class GeDo : IDisposable
                     NativeMethods.Text(gg, val.Text, posX + val.X, posY + val.LineD, new SolidBrush(Color.FromArgb(0, 128, 128)));
                     break;
                 case GeDoString.Type.Italic:
-                    NativeMethods.Text(gg, new Font(Constants.font14, FontStyle.Italic), val.Text, posX + (int)val.X, posY + val.LineD, 255);
+                    using (var italic = new Font(Constants.font14, FontStyle.Italic)) NativeMethods.Text(gg, italic, val.Text, posX + (int)val.X, posY + val.LineD, 255);
                     break;
                 case GeDoString.Type.Gold:
                     NativeMethods.Text(gg, val.Text, posX + val.X, posY + val.LineD, new SolidBrush(Color.FromArgb(120, 120, 0)));
@@ -508,10 +508,10 @@ class GeDo : IDisposable
                     break;
                 case GeDoString.Type.DownIndex:
                     // Drawn 8 px below the line so it sits as a subscript.
-                    NativeMethods.Text(gg, new Font(Constants.font10.FontFamily, 11f), val.Text, posX + (int)val.X, posY + val.LineD + 8, 255);
+                    using (var font11 = new Font(Constants.font10.FontFamily, 11f)) NativeMethods.Text(gg, font11, val.Text, posX + (int)val.X, posY + val.LineD + 8, 255);
                     break;
                 case GeDoString.Type.Bold:
-                    NativeMethods.Text(gg, new Font(Constants.font14, FontStyle.Bold), val.Text, posX + (int)val.X, posY + val.LineD, 255);
+                    using (var bold = new Font(Constants.font14, FontStyle.Bold)) NativeMethods.Text(gg, bold, val.Text, posX + (int)val.X, posY + val.LineD, 255);
                     break;
                 case GeDoString.Type.Underline:
                     NativeMethods.TextUnderline(gg, val.Text, posX + val.X, posY + val.LineD, brushBlack);
@@ -592,12 +592,15 @@ class GeDo : IDisposable
     }
 
     /// <summary>
-    /// Releases the measuring surface and the black brush. The instance cannot measure or draw
+    /// Releases the measuring surface and the brushes. The instance cannot measure or draw
     /// afterwards.
     /// </summary>
     public void Dispose()
     {
         brushBlack.Dispose();
+        SolidBrushBlack.Dispose();
+        SolidBrushGreen.Dispose();
+        SolidBrushRed.Dispose();
         g.Dispose();
         b.Dispose();
     }

@@ -50,12 +50,14 @@ namespace RabcrServer
             // The rules sit at half the text height and leave a 5 px gap on each side of the
             // caption. With Width 200 and TextW 60, the left rule ends at 65 and the right rule
             // starts at 135.
-            g.DrawLine(new Pen(new SolidBrush(Color.Black), 2),new Point(0, TextH / 2),new Point(Width / 2 - TextW / 2 - 5, TextH / 2));
-            g.DrawLine(new Pen(new SolidBrush(Color.Black), 2), new Point(Width / 2 + TextW / 2 + 5, TextH / 2), new Point(Width,TextH / 2));
+            using var pen = new Pen(Color.Black, 2);
+            g.DrawLine(pen,new Point(0, TextH / 2),new Point(Width / 2 - TextW / 2 - 5, TextH / 2));
+            g.DrawLine(pen, new Point(Width / 2 + TextW / 2 + 5, TextH / 2), new Point(Width,TextH / 2));
             // Shadow copies are offset 1 px right and down. Their alpha is TextTransparentry
             // scaled to 0-255.
-            g.DrawLine(new Pen(new SolidBrush(Color.FromArgb(((int)(Constants.TextTransparentry * 255)),0,0,0)), 2), new Point(Width / 2 + TextW / 2 + 5+1, TextH / 2+1), new Point(Width+1, TextH / 2+1));
-            g.DrawLine(new Pen(new SolidBrush(Color.FromArgb(((int)(Constants.TextTransparentry * 255)), 0, 0, 0)), 2), new Point(1, TextH / 2 + 1), new Point(Width / 2 - TextW / 2 - 5 + 1, TextH / 2 + 1));
+            using var shadow = new Pen(Color.FromArgb(((int)(Constants.TextTransparentry * 255)),0,0,0), 2);
+            g.DrawLine(shadow, new Point(Width / 2 + TextW / 2 + 5+1, TextH / 2+1), new Point(Width+1, TextH / 2+1));
+            g.DrawLine(shadow, new Point(1, TextH / 2 + 1), new Point(Width / 2 - TextW / 2 - 5 + 1, TextH / 2 + 1));
 
             // The caption is centred horizontally: at x 70 for Width 200 and TextW 60.
             NativeMethods.Text(g,Constants.font14, Text, Width / 2 - TextW / 2, 0, 255);
