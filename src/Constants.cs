@@ -11,6 +11,6 @@ static class Constants
     /// <summary>
     /// Alpha of text shadows, from 0 to 1.
     /// </summary>
-    public static readonly float TextTransparentry = 0.3f;
+    public static readonly float TextTransparency = 0.3f;
     public static readonly Random random = new Random();
 }

@@ -53,9 +53,9 @@ namespace RabcrServer
             using var pen = new Pen(Color.Black, 2);
             g.DrawLine(pen,new Point(0, TextH / 2),new Point(Width / 2 - TextW / 2 - 5, TextH / 2));
             g.DrawLine(pen, new Point(Width / 2 + TextW / 2 + 5, TextH / 2), new Point(Width,TextH / 2));
-            // Shadow copies are offset 1 px right and down. Their alpha is TextTransparentry
+            // Shadow copies are offset 1 px right and down. Their alpha is TextTransparency
             // scaled to 0-255.
-            using var shadow = new Pen(Color.FromArgb(((int)(Constants.TextTransparentry * 255)),0,0,0), 2);
+            using var shadow = new Pen(Color.FromArgb(((int)(Constants.TextTransparency * 255)),0,0,0), 2);
             g.DrawLine(shadow, new Point(Width / 2 + TextW / 2 + 5+1, TextH / 2+1), new Point(Width+1, TextH / 2+1));
             g.DrawLine(shadow, new Point(1, TextH / 2 + 1), new Point(Width / 2 - TextW / 2 - 5 + 1, TextH / 2 + 1));
 
