@@ -34,7 +34,7 @@ class GeDo : IDisposable
     public int mouseX;
     public int mouseY;
     private readonly Graphics g;
-    private readonly GeDoType[] v;
+    private readonly GeDoType[] tags;
     private string _str;
     private int line;
     /// <summary>
@@ -42,7 +42,7 @@ class GeDo : IDisposable
     /// </summary>
     const int LineHeight = 30;
     private readonly SolidBrush brushBlack = new SolidBrush(Color.Black);
-    readonly Bitmap b;
+    readonly Bitmap bitmap;
     private float TextW;
 
     /// <summary>
@@ -60,11 +60,11 @@ class GeDo : IDisposable
     {
         Text = null;
         GeDoEvents = new List<GeDoEvent>();
-        b = new Bitmap(1, 1);
-        g = Graphics.FromImage(b);
-        // Every tag listed here must also have a BuildPart or BuildPartLinktable branch in
+        bitmap = new Bitmap(1, 1);
+        g = Graphics.FromImage(bitmap);
+        // Every tag listed here must also have a BuildPart or BuildLinkPart branch in
         // BuildWord; BuildPostPart depends on that to make progress.
-        v = new List<GeDoType>( ){
+        tags = new List<GeDoType>( ){
             new GeDoType() { Text = "<Bold>", Type = GeDoString.Type.Bold },
             new GeDoType() { Text = "<Italic>", Type = GeDoString.Type.Italic },
             new GeDoType() { Text = "<Underline>", Type = GeDoString.Type.Underline },
@@ -107,9 +107,9 @@ class GeDo : IDisposable
         // it.
         int f = 32000000;
         string res = "";
-        for (int i = 0; i < v.Length; i++)
+        for (int i = 0; i < tags.Length; i++)
         {
-            GeDoType val = v[i];
+            GeDoType val = tags[i];
             val.Pos = _str.IndexOf(val.Text);
             if (val.Pos != -1)
             {
@@ -130,7 +130,7 @@ class GeDo : IDisposable
     private void BuildWord()
     {
         if (BuildPart("Bold", GeDoString.Type.Bold)) return;
-        if (BuildPartLinktable("Link", GeDoString.Type.Link)) return;
+        if (BuildLinkPart("Link", GeDoString.Type.Link)) return;
         if (BuildPart("Blue", GeDoString.Type.Blue)) return;
         if (BuildPart("Green", GeDoString.Type.Green)) return;
         if (BuildPart("Red", GeDoString.Type.Red)) return;
@@ -155,8 +155,8 @@ class GeDo : IDisposable
         if (BuildPart("Random", GeDoString.Type.Random)) return;
         if (BuildPart("DownIndex", GeDoString.Type.DownIndex)) return;
         // Tags only reach this point when they are not at index 0, since index 0 would have
-        // matched above. A tag in v without a branch above would leave _str unchanged here and
-        // make BuildString loop forever.
+        // matched above. A tag listed in tags without a branch above would leave _str unchanged
+        // here and make BuildString loop forever.
         string text = First();
 
         if (text != "")
@@ -254,7 +254,7 @@ class GeDo : IDisposable
     /// Handles a span that starts with &lt;strType&gt;. Returns false without consuming anything if
     /// _str does not start with that tag.
     /// </summary>
-    bool BuildPart(string strType, GeDoString.Type GeDoType)
+    bool BuildPart(string strType, GeDoString.Type pieceType)
     {
         if (_str.StartsWith("<" + strType + ">"))
         {
@@ -284,18 +284,18 @@ class GeDo : IDisposable
 
                     if (i == 0)
                     {
-                        gedoLine.Add(new GeDoString() { type = GeDoType, Text = array[i], Line = line, LineD = line * LineHeight, X = TextW });
+                        gedoLine.Add(new GeDoString() { type = pieceType, Text = array[i], Line = line, LineD = line * LineHeight, X = TextW });
                         line++;
                         TextW = 0;
                     }
                     else if (i == array.Length - 1)
                     {
-                        gedoLine.Add(new GeDoString() { type = GeDoType, Text = array[i], LineD = line * LineHeight, Line = line, X = 0 });
+                        gedoLine.Add(new GeDoString() { type = pieceType, Text = array[i], LineD = line * LineHeight, Line = line, X = 0 });
                         TextW = g.MeasureString(array[i] + " ", Constants.font14).Width - spaceW;
                     }
                     else
                     {
-                        gedoLine.Add(new GeDoString() { type = GeDoType, LineD = line * LineHeight, Text = array[i], Line = line, X = 0 });
+                        gedoLine.Add(new GeDoString() { type = pieceType, LineD = line * LineHeight, Text = array[i], Line = line, X = 0 });
                         line++;
                     }
                 }
@@ -305,7 +305,7 @@ class GeDo : IDisposable
                 gedoLine.Add(
                     new GeDoString()
                     {
-                        type = GeDoType,
+                        type = pieceType,
                         Text = text,
                         Line = line,
                         LineD = line * LineHeight,
@@ -313,7 +313,7 @@ class GeDo : IDisposable
                     });
                 // A DownIndex piece is drawn at 11 pt, so its advance is measured at 11 pt and not
                 // at the base font size.
-                if (GeDoType == GeDoString.Type.DownIndex) using (var font11 = new Font(Constants.font14.FontFamily, 11f)) TextW += g.MeasureString(text + " ", font11).Width - g.MeasureString(" ", font11).Width;
+                if (pieceType == GeDoString.Type.DownIndex) using (var font11 = new Font(Constants.font14.FontFamily, 11f)) TextW += g.MeasureString(text + " ", font11).Width - g.MeasureString(" ", font11).Width;
                 else TextW += g.MeasureString(text + " ", Constants.font14).Width - spaceW;
             }
             return true;
@@ -324,7 +324,7 @@ class GeDo : IDisposable
     /// Handles &lt;Link&gt; spans. "target|label" shows the label and links to the target; without
     /// '|' the text is both the label and the target.
     /// </summary>
-    bool BuildPartLinktable(string strType, GeDoString.Type GeDoType)
+    bool BuildLinkPart(string strType, GeDoString.Type pieceType)
     {
         if (_str.StartsWith("<" + strType + ">"))
         {
@@ -342,38 +342,38 @@ class GeDo : IDisposable
             }
             if (text.Contains('|'))
             {
-                // Only ss[0] and ss[1] are used, so any text after a second '|' is ignored.
-                string[] ss = text.Split(new char[] { '|' });
-                // The advance is measured on the label alone. That width is also stored in on.
-                float TextW2 = g.MeasureString(ss[1] + " ", Constants.font14).Width - spaceW;
+                // Only parts[0] and parts[1] are used, so any text after a second '|' is ignored.
+                string[] parts = text.Split(new char[] { '|' });
+                // The advance is measured on the label alone. That width is also stored in Width.
+                float labelW = g.MeasureString(parts[1] + " ", Constants.font14).Width - spaceW;
                 gedoLine.Add(
                     new GeDoString(              )
                     {
-                        type = GeDoType,
-                        Text = ss[1],
-                        Link = ss[0],
+                        type = pieceType,
+                        Text = parts[1],
+                        Link = parts[0],
                         Line = line,
                         LineD = line * LineHeight,
                         X = TextW,
-                        on = (int)TextW2
+                        Width = (int)labelW
                     });
-                TextW += TextW2;
+                TextW += labelW;
             }
             else
             {
-                float TextW2 = g.MeasureString(text + " ", Constants.font14).Width - spaceW;
+                float labelW = g.MeasureString(text + " ", Constants.font14).Width - spaceW;
                 gedoLine.Add(
                     new GeDoString()
                     {
-                        type = GeDoType,
+                        type = pieceType,
                         Text = text,
                         Link = text,
                         Line = line,
                         LineD = line * LineHeight,
                         X = TextW,
-                        on = (int)TextW2
+                        Width = (int)labelW
                     });
-                TextW += TextW2;
+                TextW += labelW;
             }
             return true;
         }
@@ -602,7 +602,7 @@ class GeDo : IDisposable
         SolidBrushGreen.Dispose();
         SolidBrushRed.Dispose();
         g.Dispose();
-        b.Dispose();
+        bitmap.Dispose();
     }
     readonly float spaceW;
 }
@@ -648,7 +648,7 @@ public class GeDoString
     /// <summary>
     /// Width in pixels measured for a link piece.
     /// </summary>
-    public int on;
+    public int Width;
     public int timer;
     public float X;
     public int Line;
