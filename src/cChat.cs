@@ -64,7 +64,7 @@ class GeDo : IDisposable
         g = Graphics.FromImage(bitmap);
         // Every tag listed here must also have a BuildPart or BuildLinkPart branch in
         // BuildWord; BuildPostPart depends on that to make progress.
-        tags = new List<GeDoType>( ){
+        tags = new GeDoType[] {
             new GeDoType() { Text = "<Bold>", Type = GeDoString.Type.Bold },
             new GeDoType() { Text = "<Italic>", Type = GeDoString.Type.Italic },
             new GeDoType() { Text = "<Underline>", Type = GeDoString.Type.Underline },
@@ -90,7 +90,7 @@ class GeDo : IDisposable
             new GeDoType() { Text = "<DarkGray>", Type = GeDoString.Type.DarkGray },
             new GeDoType() { Text = "<Animated>", Type = GeDoString.Type.Animated },
             new GeDoType() { Text = "<DownIndex>", Type = GeDoString.Type.DownIndex }
-        }.ToArray();
+        };
         // Every advance measured with a trailing space is reduced by this value, which is kept 2
         // px below a lone space's measured width.
         spaceW = g.MeasureString(" ", Constants.font14).Width - 2;
@@ -225,15 +225,14 @@ class GeDo : IDisposable
             {
                 // Text with no tag and no newline: it is the final piece, so _str is emptied and
                 // the BuildString loop ends.
-                var gedo2 = new GeDoString()
+                gedoLine.Add(new GeDoString()
                 {
-                    Text = _str.Substring(0, _str.Length),
+                    Text = _str,
                     Line = line,
                     LineD = line * LineHeight,
                     X = TextW
-                };
+                });
                 _str = "";
-                gedoLine.Add(gedo2);
             }
         }
     }
@@ -273,7 +272,7 @@ class GeDo : IDisposable
             {
                 // With no closing tag the rest of _str, opening tag included, becomes this piece,
                 // and parsing stops.
-                text = _str.Substring(0, _str.Length);
+                text = _str;
                 _str = "";
             }
             if (text.Contains('\n'))
@@ -337,7 +336,7 @@ class GeDo : IDisposable
             }
             else
             {
-                text = _str.Substring(0, _str.Length);
+                text = _str;
                 _str = "";
             }
             if (text.Contains('|'))
@@ -347,7 +346,7 @@ class GeDo : IDisposable
                 // The advance is measured on the label alone. That width is also stored in Width.
                 float labelW = g.MeasureString(parts[1] + " ", Constants.font14).Width - spaceW;
                 gedoLine.Add(
-                    new GeDoString(              )
+                    new GeDoString()
                     {
                         type = pieceType,
                         Text = parts[1],
@@ -414,7 +413,7 @@ class GeDo : IDisposable
             gedoLine.Add(
                 new GeDoString()
                 {
-                    Text = _str.Substring(0, _str.IndexOf(strType)),
+                    Text = text,
                     Line = line,
                     LineD = line * LineHeight,
                     X = TextW
